@@ -1,0 +1,225 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Guess_Game
+{
+    class Program
+    {
+        private static Random random = new Random();
+
+        /// <summary>
+        ///     Start of number range.
+        /// </summary>
+        private static int s = 0;
+
+        /// <summary>
+        ///     Length of number range.
+        /// </summary>
+        private static int range_;
+
+        /// <summary>
+        ///     Max number of group.
+        /// </summary>
+        private static int max_;
+
+        /// <summary>
+        ///     Number of columns.
+        /// </summary>
+        private static int co = 13;
+
+        /// <summary>
+        ///     Number of rows.
+        /// </summary>
+        private static int ro = 5;
+
+        /// <summary>
+        ///     Multiplier to decide max number of group.
+        /// </summary>
+        private static int m = 3;
+
+        /// <summary>
+        ///     Prints a list.
+        /// </summary>
+        /// <param name="list">List to print.</param>
+        /// <param name="c">Number of columns.</param>
+        /// <param name="s">Separation character.</param>
+        private static void PrintList(List<int> list, int c, string s, int l)
+        {
+            var sublist = new List<string>();
+
+            foreach(var i in list)
+            {
+                // Pads every number to the digit count of max_ so that the columns line up.
+                var num = i.ToString().PadRight(l);
+
+                // Holds up to c numbers. The full row is printed only when the next number
+                // arrives, and the last row is printed after the loop.
+                if (sublist.Count < c)
+                {
+                    sublist.Add(num);
+                    continue;
+                }
+
+                Console.WriteLine(string.Join(s, sublist.ToArray()));
+                sublist.Clear();
+                sublist.Add(num);
+            }
+
+            Console.WriteLine(string.Join(s, sublist.ToArray()));
+        }
+
+        static void Main()
+        {
+            while(true)
+            { 
+                // Recomputed on every pass because config may have changed co, ro or m.
+                range_ = co * ro;
+                max_ = range_ * m;
+
+                Console.WriteLine("\nGuess game.\nChoose number between {0} and {1}\n" +
+                                  "Type \"start\" to start the game or \"config\" to configure the game or \"setup\" to show the current configuration",
+                                  s, max_);
+
+                var ans = string.Empty;
+
+                while (true)
+                {
+                    ans = Console.ReadLine();
+
+                    // Only exact, case-sensitive words are accepted.
+                    if (new string[3] { "start", "config", "setup" }.Contains(ans))
+                        break;
+
+                    Console.WriteLine("Invalid input!");
+                }
+                
+                
+                if (ans == "config")
+                {
+                    Console.WriteLine("\nEnter the number of columns (default {0}):", co);
+
+                    string tmp;
+                    tmp = Console.ReadLine();
+                    co = string.IsNullOrEmpty(tmp) ? co : int.Parse(tmp);
+                    Console.WriteLine("columns set to {0}\n", co);
+
+                    Console.WriteLine("Enter the number of rows (default {0}):", ro);
+
+                    tmp = Console.ReadLine();
+                    ro = string.IsNullOrEmpty(tmp) ? ro : int.Parse(tmp);
+                    Console.WriteLine("rows set to {0}\n", ro);
+
+                    Console.WriteLine("Enter the number range multiplier (default {0}, must be more then 1):", m);
+
+                    tmp = Console.ReadLine();
+                    // Values of 1 or less keep the previous multiplier. A non-numeric entry makes
+                    // int.Parse throw and ends the program.
+                    m = string.IsNullOrEmpty(tmp) || int.Parse(tmp) <= 1 ? m : int.Parse(tmp);
+                    Console.WriteLine("range multiplier set to {0}\n", m);
+
+                    // Recomputed here so that the minimum-number prompt and its check use the new
+                    // columns, rows and multiplier.
+                    range_ = co * ro;
+                    max_ = range_ * m;
+
+                    Console.WriteLine("Enter the minimum number for the list (default {0}, must be less then the max {1}):", s, max_);
+
+                    tmp = Console.ReadLine();
+                    // Values at or above max_ keep the previous minimum, so Enumerable.Range never
+                    // gets a negative count from max_ - s.
+                    s = string.IsNullOrEmpty(tmp) || int.Parse(tmp) >= max_ ? s : int.Parse(tmp);
+                    Console.WriteLine("Minimum number set to {0}\n", s);
+                }
+
+                if (ans == "setup")
+                    Console.WriteLine("\ncolumns: {0}\nrows: {1}\nrange multiplier: {2}\nminimum number: {3}\n", co, ro, m, s);
+
+                var elim = new HashSet<int>();
+                var possi = new HashSet<int>();
+
+                // Candidates run from s up to max_ - 1, so max_ itself is never shown. With the
+                // defaults (13 columns, 5 rows, multiplier 3, s 0) that is 0 to 194, 195 numbers.
+                var fullTable = Enumerable.Range(s, max_ - s).ToList();
+            
+                while (ans == "start")
+                {
+                    // Each round shows range_ distinct numbers drawn at random from the candidate
+                    // range. Take returns fewer when max_ - s is smaller than range_.
+                    var genTable = new List<int>(Enumerable.Range(s,max_-s).OrderBy(x => random.Next()).Take(range_));
+                    PrintList(genTable, co, " | ", max_.ToString().Length);
+                    
+
+                    Console.WriteLine("Is your number in the list? yes/no");
+
+                    // Removing eliminated numbers at the start of every round lets a later "no"
+                    // prune candidates that an earlier "yes" kept.
+                    possi = new HashSet<int>(possi.Except(elim));
+
+                    // A single candidate is offered as a guess. On "no" the round goes on with the
+                    // grid already printed, and the yes/no for that grid is read below.
+                    if(possi.Count == 1)
+                    {
+                        Console.WriteLine("Is this your number? {0} yes/no", possi.First());
+
+                        var win = false;
+                        while (true)
+                        {
+                            var input = Console.ReadLine();
+
+                            if (input == "yes")
+                            {
+                                win = true;
+                                break;
+                            }
+                            else if(input == "no")
+                            {
+                                break;
+                            }
+
+                            Console.WriteLine("Invalid input!");
+                        }
+                        
+                        if (win)
+                            break;
+                    }
+                    
+                    var surr = false;
+                    for (;;)
+                    {
+                        var input = Console.ReadLine();
+
+                        if (input == "yes")
+                        {
+                            // An empty possi means no "yes" has been given yet, so the shown grid
+                            // becomes the first candidate set. Later answers intersect it. Once a
+                            // "yes" has left it empty, the next "yes" restarts from the grid.
+                            possi = possi.Count > 0 ? new HashSet<int>(possi.Intersect(genTable)) : new HashSet<int>(genTable);
+                            break;
+                        }
+                        else if(input == "no")
+                        {
+                            elim.UnionWith(genTable.Except(elim));
+                            // Every number in the range has been answered "no", so the player's
+                            // number cannot be in the range and the game stops.
+                            if (!(elim.Count < fullTable.Count))
+                            {
+                                Console.WriteLine("All numbers are eliminated!");
+                                surr = true;
+                            }
+
+                                break;
+                        }
+                        else
+                        {
+                            Console.WriteLine("Invalid input!");
+                        }
+                    }
+
+                    if (surr)
+                        break;
+                }
+            }
+        }
+    }
+}
