@@ -127,7 +127,7 @@ namespace Guess_Game
 
                     tmp = Console.ReadLine();
                     // Values at or above max_ keep the previous minimum, so Enumerable.Range never
-                    // gets a negative count from max_ - s.
+                    // gets a negative count from max_ - s + 1.
                     s = string.IsNullOrEmpty(tmp) || int.Parse(tmp) >= max_ ? s : int.Parse(tmp);
                     Console.WriteLine("Minimum number set to {0}\n", s);
                 }
@@ -138,15 +138,15 @@ namespace Guess_Game
                 var elim = new HashSet<int>();
                 var possi = new HashSet<int>();
 
-                // Candidates run from s up to max_ - 1, so max_ itself is never shown. With the
-                // defaults (13 columns, 5 rows, multiplier 3, s 0) that is 0 to 194, 195 numbers.
-                var fullTable = Enumerable.Range(s, max_ - s).ToList();
+                // Candidates run from s up to and including max_. With the defaults (13 columns,
+                // 5 rows, multiplier 3, s 0) that is 0 to 195, 196 numbers.
+                var fullTable = Enumerable.Range(s, max_ - s + 1).ToList();
             
                 while (ans == "start")
                 {
                     // Each round shows range_ distinct numbers drawn at random from the candidate
-                    // range. Take returns fewer when max_ - s is smaller than range_.
-                    var genTable = new List<int>(Enumerable.Range(s,max_-s).OrderBy(x => random.Next()).Take(range_));
+                    // range. Take returns fewer when max_ - s + 1 is smaller than range_.
+                    var genTable = new List<int>(Enumerable.Range(s,max_-s+1).OrderBy(x => random.Next()).Take(range_));
                     PrintList(genTable, co, " | ", max_.ToString().Length);
                     
 
