@@ -100,22 +100,23 @@ namespace Guess_Game
                     Console.WriteLine("\nEnter the number of columns (default {0}):", co);
 
                     string tmp;
+                    int val;
+                    // A non-numeric entry keeps the value, as an empty one does.
                     tmp = Console.ReadLine();
-                    co = string.IsNullOrEmpty(tmp) ? co : int.Parse(tmp);
+                    co = string.IsNullOrEmpty(tmp) || !int.TryParse(tmp, out val) ? co : val;
                     Console.WriteLine("columns set to {0}\n", co);
 
                     Console.WriteLine("Enter the number of rows (default {0}):", ro);
 
                     tmp = Console.ReadLine();
-                    ro = string.IsNullOrEmpty(tmp) ? ro : int.Parse(tmp);
+                    ro = string.IsNullOrEmpty(tmp) || !int.TryParse(tmp, out val) ? ro : val;
                     Console.WriteLine("rows set to {0}\n", ro);
 
                     Console.WriteLine("Enter the number range multiplier (default {0}, must be more then 1):", m);
 
                     tmp = Console.ReadLine();
-                    // Values of 1 or less keep the previous multiplier. A non-numeric entry makes
-                    // int.Parse throw and ends the program.
-                    m = string.IsNullOrEmpty(tmp) || int.Parse(tmp) <= 1 ? m : int.Parse(tmp);
+                    // Values of 1 or less keep the previous multiplier.
+                    m = string.IsNullOrEmpty(tmp) || !int.TryParse(tmp, out val) || val <= 1 ? m : val;
                     Console.WriteLine("range multiplier set to {0}\n", m);
 
                     // Recomputed here so that the minimum-number prompt and its check use the new
@@ -126,9 +127,9 @@ namespace Guess_Game
                     Console.WriteLine("Enter the minimum number for the list (default {0}, must be less then the max {1}):", s, max_);
 
                     tmp = Console.ReadLine();
-                    // Values at or above max_ keep the previous minimum, so Enumerable.Range never
-                    // gets a negative count from max_ - s + 1.
-                    s = string.IsNullOrEmpty(tmp) || int.Parse(tmp) >= max_ ? s : int.Parse(tmp);
+                    // Values at or above max_ keep the previous minimum, lowered below max_ when the
+                    // new max_ is smaller, so Enumerable.Range never gets a negative count from max_ - s + 1.
+                    s = string.IsNullOrEmpty(tmp) || !int.TryParse(tmp, out val) || val >= max_ ? Math.Min(s, max_ - 1) : val;
                     Console.WriteLine("Minimum number set to {0}\n", s);
                 }
 

@@ -118,12 +118,14 @@ namespace Guess_Game.Tests
         public void ConfigSetsOrKeepsEachValue()
         {
             var output = Run(null,
-                             "config", "4", "", "1", "60",
+                             "config", "4", "x", "1", "60",
                              "config", "", "2", "4", "7",
+                             "config", "1", "1", "", "",
                              "config", "13", "5", "3", "0");
 
             Assert.Matches("(?s)columns set to 4\n.*rows set to 5\n.*range multiplier set to 3\n.*Minimum number set to 0\n.*between 0 and 60\n" +
                            ".*columns set to 4\n.*rows set to 2\n.*range multiplier set to 4\n.*Minimum number set to 7\n.*between 7 and 32\n" +
+                           ".*Minimum number set to 3\n.*between 3 and 4\n" +
                            ".*between 0 and 195\n", output);
         }
 
