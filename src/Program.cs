@@ -87,6 +87,11 @@ namespace Guess_Game
                 {
                     ans = Console.ReadLine();
 
+                    // The end of input ends the program, here and at the game's questions, instead
+                    // of answering "Invalid input!" forever.
+                    if (ans == null)
+                        return;
+
                     // Only exact, case-sensitive words are accepted.
                     if (new string[3] { "start", "config", "setup" }.Contains(ans))
                         break;
@@ -168,6 +173,9 @@ namespace Guess_Game
                         {
                             var input = Console.ReadLine();
 
+                            if (input == null)
+                                return;
+
                             if (input == "yes")
                             {
                                 win = true;
@@ -189,6 +197,9 @@ namespace Guess_Game
                     for (;;)
                     {
                         var input = Console.ReadLine();
+
+                        if (input == null)
+                            return;
 
                         if (input == "yes")
                         {

@@ -143,6 +143,10 @@ namespace Guess_Game.Tests
             var output = Run(null, "begin", "start", "maybe", "no");
 
             Assert.Matches(@"configuration\nInvalid input!\n[\d |\n]+Is your number in the list\? yes/no\nInvalid input!\n[\d |\n]+Is your number in the list\?", output);
+
+            // The end of input (a null line) ends the program instead of being invalid.
+            Assert.EndsWith("configuration\nInvalid input!\n", Run(null, "begin", null));
+            Assert.EndsWith("Is your number in the list? yes/no\n", Run(null, "start", null));
         }
     }
 }
