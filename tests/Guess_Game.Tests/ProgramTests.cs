@@ -15,7 +15,7 @@ namespace Guess_Game.Tests
     public class ProgramTests
     {
         /// <summary>
-        ///     Thrown by the player to end a run, since Main never returns by itself.
+        ///     Thrown by the player to end a run where Main would otherwise wait for more input.
         /// </summary>
         private class EndOfRun : Exception
         {
