@@ -42,31 +42,32 @@ namespace Guess_Game
         ///     Prints a list.
         /// </summary>
         /// <param name="list">List to print.</param>
-        /// <param name="c">Number of columns.</param>
-        /// <param name="s">Separation character.</param>
-        private static void PrintList(List<int> list, int c, string s, int l)
+        /// <param name="columns">Number of columns.</param>
+        /// <param name="separator">Separation character.</param>
+        /// <param name="width">Width that every number is padded to.</param>
+        private static void PrintList(List<int> list, int columns, string separator, int width)
         {
             var sublist = new List<string>();
 
             foreach(var i in list)
             {
                 // Pads every number to the digit count of max_ so that the columns line up.
-                var num = i.ToString().PadRight(l);
+                var num = i.ToString().PadRight(width);
 
-                // Holds up to c numbers. The full row is printed only when the next number
+                // Holds up to columns numbers. The full row is printed only when the next number
                 // arrives, and the last row is printed after the loop.
-                if (sublist.Count < c)
+                if (sublist.Count < columns)
                 {
                     sublist.Add(num);
                     continue;
                 }
 
-                Console.WriteLine(string.Join(s, sublist.ToArray()));
+                Console.WriteLine(string.Join(separator, sublist.ToArray()));
                 sublist.Clear();
                 sublist.Add(num);
             }
 
-            Console.WriteLine(string.Join(s, sublist.ToArray()));
+            Console.WriteLine(string.Join(separator, sublist.ToArray()));
         }
 
         static void Main()
