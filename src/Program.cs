@@ -11,7 +11,7 @@ namespace Guess_Game
         /// <summary>
         ///     Start of number range.
         /// </summary>
-        private static int s = 0;
+        private static int min = 0;
 
         /// <summary>
         ///     Length of number range.
@@ -26,17 +26,17 @@ namespace Guess_Game
         /// <summary>
         ///     Number of columns.
         /// </summary>
-        private static int co = 13;
+        private static int columns = 13;
 
         /// <summary>
         ///     Number of rows.
         /// </summary>
-        private static int ro = 5;
+        private static int rows = 5;
 
         /// <summary>
         ///     Multiplier to decide max number of group.
         /// </summary>
-        private static int m = 3;
+        private static int multiplier = 3;
 
         /// <summary>
         ///     Prints a list.
@@ -74,13 +74,13 @@ namespace Guess_Game
         {
             while(true)
             { 
-                // Recomputed on every pass because config may have changed co, ro or m.
-                range_ = co * ro;
-                max_ = range_ * m;
+                // Recomputed on every pass because config may have changed columns, rows or multiplier.
+                range_ = columns * rows;
+                max_ = range_ * multiplier;
 
                 Console.WriteLine("\nGuess game.\nChoose number between {0} and {1}\n" +
                                   "Type \"start\" to start the game or \"config\" to configure the game or \"setup\" to show the current configuration",
-                                  s, max_);
+                                  min, max_);
 
                 var ans = string.Empty;
 
@@ -103,58 +103,58 @@ namespace Guess_Game
                 
                 if (ans == "config")
                 {
-                    Console.WriteLine("\nEnter the number of columns (default {0}):", co);
+                    Console.WriteLine("\nEnter the number of columns (default {0}):", columns);
 
                     string tmp;
                     int val;
                     // A non-numeric entry keeps the value, as an empty one does.
                     tmp = Console.ReadLine();
-                    co = string.IsNullOrEmpty(tmp) || !int.TryParse(tmp, out val) ? co : val;
-                    Console.WriteLine("columns set to {0}\n", co);
+                    columns = string.IsNullOrEmpty(tmp) || !int.TryParse(tmp, out val) ? columns : val;
+                    Console.WriteLine("columns set to {0}\n", columns);
 
-                    Console.WriteLine("Enter the number of rows (default {0}):", ro);
+                    Console.WriteLine("Enter the number of rows (default {0}):", rows);
 
                     tmp = Console.ReadLine();
-                    ro = string.IsNullOrEmpty(tmp) || !int.TryParse(tmp, out val) ? ro : val;
-                    Console.WriteLine("rows set to {0}\n", ro);
+                    rows = string.IsNullOrEmpty(tmp) || !int.TryParse(tmp, out val) ? rows : val;
+                    Console.WriteLine("rows set to {0}\n", rows);
 
-                    Console.WriteLine("Enter the number range multiplier (default {0}, must be more then 1):", m);
+                    Console.WriteLine("Enter the number range multiplier (default {0}, must be more then 1):", multiplier);
 
                     tmp = Console.ReadLine();
                     // Values of 1 or less keep the previous multiplier.
-                    m = string.IsNullOrEmpty(tmp) || !int.TryParse(tmp, out val) || val <= 1 ? m : val;
-                    Console.WriteLine("range multiplier set to {0}\n", m);
+                    multiplier = string.IsNullOrEmpty(tmp) || !int.TryParse(tmp, out val) || val <= 1 ? multiplier : val;
+                    Console.WriteLine("range multiplier set to {0}\n", multiplier);
 
                     // Recomputed here so that the minimum-number prompt and its check use the new
                     // columns, rows and multiplier.
-                    range_ = co * ro;
-                    max_ = range_ * m;
+                    range_ = columns * rows;
+                    max_ = range_ * multiplier;
 
-                    Console.WriteLine("Enter the minimum number for the list (default {0}, must be less then the max {1}):", s, max_);
+                    Console.WriteLine("Enter the minimum number for the list (default {0}, must be less then the max {1}):", min, max_);
 
                     tmp = Console.ReadLine();
                     // Values at or above max_ keep the previous minimum, lowered below max_ when the
-                    // new max_ is smaller, so Enumerable.Range never gets a negative count from max_ - s + 1.
-                    s = string.IsNullOrEmpty(tmp) || !int.TryParse(tmp, out val) || val >= max_ ? Math.Min(s, max_ - 1) : val;
-                    Console.WriteLine("Minimum number set to {0}\n", s);
+                    // new max_ is smaller, so Enumerable.Range never gets a negative count from max_ - min + 1.
+                    min = string.IsNullOrEmpty(tmp) || !int.TryParse(tmp, out val) || val >= max_ ? Math.Min(min, max_ - 1) : val;
+                    Console.WriteLine("Minimum number set to {0}\n", min);
                 }
 
                 if (ans == "setup")
-                    Console.WriteLine("\ncolumns: {0}\nrows: {1}\nrange multiplier: {2}\nminimum number: {3}\n", co, ro, m, s);
+                    Console.WriteLine("\ncolumns: {0}\nrows: {1}\nrange multiplier: {2}\nminimum number: {3}\n", columns, rows, multiplier, min);
 
                 var elim = new HashSet<int>();
                 var possi = new HashSet<int>();
 
-                // Candidates run from s up to and including max_. With the defaults (13 columns,
-                // 5 rows, multiplier 3, s 0) that is 0 to 195, 196 numbers.
-                var fullTable = Enumerable.Range(s, max_ - s + 1).ToList();
+                // Candidates run from min up to and including max_. With the defaults (13 columns,
+                // 5 rows, multiplier 3, min 0) that is 0 to 195, 196 numbers.
+                var fullTable = Enumerable.Range(min, max_ - min + 1).ToList();
             
                 while (ans == "start")
                 {
                     // Each round shows range_ distinct numbers drawn at random from the candidate
-                    // range. Take returns fewer when max_ - s + 1 is smaller than range_.
-                    var genTable = new List<int>(Enumerable.Range(s,max_-s+1).OrderBy(x => random.Next()).Take(range_));
-                    PrintList(genTable, co, " | ", max_.ToString().Length);
+                    // range. Take returns fewer when max_ - min + 1 is smaller than range_.
+                    var genTable = new List<int>(Enumerable.Range(min,max_-min+1).OrderBy(x => random.Next()).Take(range_));
+                    PrintList(genTable, columns, " | ", max_.ToString().Length);
                     
 
                     Console.WriteLine("Is your number in the list? yes/no");
