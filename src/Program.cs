@@ -62,12 +62,12 @@ namespace Guess_Game
                     continue;
                 }
 
-                Console.WriteLine(string.Join(separator, sublist.ToArray()));
+                Console.WriteLine(string.Join(separator, sublist));
                 sublist.Clear();
                 sublist.Add(num);
             }
 
-            Console.WriteLine(string.Join(separator, sublist.ToArray()));
+            Console.WriteLine(string.Join(separator, sublist));
         }
 
         static void Main()
@@ -212,7 +212,7 @@ namespace Guess_Game
                         }
                         else if(input == "no")
                         {
-                            elim.UnionWith(genTable.Except(elim));
+                            elim.UnionWith(genTable);
                             // Every number in the range has been answered "no", so the player's
                             // number cannot be in the range and the game stops.
                             if (!(elim.Count < fullTable.Count))
